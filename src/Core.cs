@@ -25,7 +25,7 @@ public class Core : MonoBehaviour
         _userData = new UserData();
        
         // The socket is created only when the internet check passed; otherwise it stays null.
-        if(InternetValidator.State == InternetState.Success)
+        if(InternetValidator.State == InternetState.enable)
             _socketConnect = new SocketConnect();
 
         _user = new User(new Storage());
@@ -33,7 +33,7 @@ public class Core : MonoBehaviour
         // CompleteEnterGame opens it after the entry ad.
         yield return new WaitForSeconds(10f);
         if (_adsManager.IsInit == false)
-            SceneManager.LoadScene("Menu");
+            SceneManager.LoadScene("HomePage");
     }
 
     private void OnApplicationQuit()
@@ -56,6 +56,6 @@ public class Core : MonoBehaviour
 
     private void CompleteEnterGame(int coins)
     {
-        SceneManager.LoadScene("Menu");
+        SceneManager.LoadScene("HomePage");
     }
 }

@@ -40,7 +40,7 @@ public class GlobalObserver
     /// <summary>
     /// Events with no entry are ignored; a handler that throws stops the handlers after it.
     /// </summary>
-    public static void Invoke(SlotEvents eventName, System.Object data)
+    public static void Invoke(SlotEvents eventName, System.Object data = null)
     {
         if (eventsList.ContainsKey(eventName))
         {

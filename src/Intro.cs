@@ -24,13 +24,13 @@ public class Intro : MonoBehaviour {
         }
 
         // Once the bar is full, only an offline start is handled here: players with saved data get
-        // the info panel, others go to Menu.
+        // the info panel, others go to HomePage.
         if (InternetValidator.State == InternetState.disable) {
             if (PlayerPrefs.HasKey(AdsEvents.save.ToString())) {
                 _progress.SetActive(false);
                 tf_Info.SetActive(true);
             } else {
-                SceneManager.LoadScene("Menu");
+                SceneManager.LoadScene("HomePage");
             }
         }
     }

@@ -29,9 +29,8 @@ public class LevelUpPopUp : MonoBehaviour
         List<int> allBets = LevelUpData.Instance.GetAllBetsByLv(lv);
 
         Text txtBet = center.Find("TextBet").GetComponent<Text>();
-        // The bet list is indexed by the level number itself, so it must hold more than lv entries
-        // or this throws.
-        txtBet.text = txtBet.text.Replace("{0}", allBets[lv] + string.Empty);
+        // The list drops repeated bets, so the bet reached at this level is its last entry.
+        txtBet.text = txtBet.text.Replace("{0}", allBets[allBets.Count - 1] + string.Empty);
 
         Text txtCoin = center.Find("TextCoin").GetComponent<Text>();
         txtCoin.text = txtCoin.text.Replace("{0}", LevelUpData.Instance.GetCountTimeRewards(lv) + string.Empty);

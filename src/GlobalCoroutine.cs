@@ -1,0 +1,8 @@
+using Analytics;
+
+/// <summary>
+/// Runs coroutines for classes that are not components, such as TelreTiaView and SocketConnect.
+/// </summary>
+public class GlobalCoroutine : MonoSingleton<GlobalCoroutine>
+{
+}

@@ -1,0 +1,5 @@
+public enum InternetState
+{
+    disable,
+    enable
+}

@@ -1,0 +1,6 @@
+public class User
+{
+    public User(Storage storage)
+    {
+    }
+}

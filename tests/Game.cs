@@ -67,10 +67,11 @@ static class Game
     // The config that the server stand-in sends.
     public static JSONObject Config() => new JSONObject(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "config.json")));
 
-    // Slot_1 as the home page opens it, after the bars have slid in.
-    public static GameUIController Slot()
+    // Slot_1 as the home page opens it, after the bars have slid in; setup runs before it loads.
+    public static GameUIController Slot(Action setup = null)
     {
         Reset();
+        setup?.Invoke();
         Load("Slot_1");
         Run(1.5f);
         return GameUIController.Instance;

@@ -13,7 +13,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // Runs the game as the player does, in a world of the test's own: the engine and the game's statics
-// start empty, PlayerPrefs live in a file of the test's, and the internet check meets a closed
+// start empty, PlayerPrefs start empty (or from the file given), and the internet check meets a closed
 // loopback port, so the start is offline unless a test points it at the server stand-in.
 static class Game
 {
@@ -22,7 +22,12 @@ static class Game
     public static string Reset(string prefsPath = null)
     {
         Host.Reset();
-        Host.PlayerPrefsPath = prefsPath ?? Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs.json");
+        if (prefsPath == null)
+        {
+            prefsPath = Path.Combine(Path.GetTempPath(), "slots-tests.prefs.json");
+            File.Delete(prefsPath);
+        }
+        Host.PlayerPrefsPath = prefsPath;
         ((IDictionary)typeof(GlobalObserver).GetField("eventsList", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
         typeof(GameUtil).GetField("m_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:1");

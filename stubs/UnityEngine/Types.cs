@@ -19,7 +19,6 @@ namespace UnityEngine
         public static Vector2 zero => new Vector2(0, 0);
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
-        public override string ToString() => $"({x:0.##}, {y:0.##})";
     }
 
     public struct Vector3
@@ -79,7 +78,6 @@ namespace UnityEngine
         }
 
         private static byte Mix(byte from, byte to, float t) => (byte)(from + (to - from) * t);
-        public override string ToString() => $"RGBA({r}, {g}, {b}, {a})";
     }
 
     public struct Rect
@@ -93,8 +91,6 @@ namespace UnityEngine
             this.width = width;
             this.height = height;
         }
-
-        public override string ToString() => $"(x:{x:0.##}, y:{y:0.##}, width:{width:0.##}, height:{height:0.##})";
     }
 
     public static class Mathf
@@ -115,7 +111,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime => Host.FrameTime;
-        public static float time => (float)Host.time;
     }
 
     public static class Screen

@@ -62,9 +62,15 @@ public static class Program
             Console.WriteLine("No active object " + name);
     }
 
+    // The newest web view that is shown: the one on top.
+    public static UniWebView ShownView()
+    {
+        return Host.ActiveObjects().Select(go => go.GetComponent<UniWebView>()).LastOrDefault(v => v && v.Shown);
+    }
+
     private static void Web(string url)
     {
-        var view = Host.ActiveObjects().Select(go => go.GetComponent<UniWebView>()).FirstOrDefault(v => v && v.Shown);
+        var view = ShownView();
         if (view)
             view.Load(url);
         else

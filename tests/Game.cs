@@ -63,9 +63,9 @@ static class Game
 
     public static string Text(string name) => Find(name).GetComponent<Text>().text;
 
-    public static T Get<T>() => Host.ActiveObjects().Select(go => go.GetComponent<T>()).FirstOrDefault(c => c != null);
+    public static T Get<T>() where T : UnityEngine.Object => (T)UnityEngine.Object.FindObjectOfType(typeof(T));
 
-    public static UniWebView ShownView() => Host.ActiveObjects().Select(go => go.GetComponent<UniWebView>()).LastOrDefault(v => v && v.Shown);
+    public static UniWebView ShownView() => Program.ShownView();
 
     public static int Count(string logged) => Log.ToString().Split('\n').Count(l => l.Trim() == logged);
 

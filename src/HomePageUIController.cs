@@ -39,6 +39,7 @@ public class HomePageUIController : MonoBehaviour
         {
             // Machine scenes are named from the item name minus its first four characters, e.g. an
             // item named "slot3" loads "Slot_3".
+            GameUtil.Instance.slotLevel = int.Parse(name.Substring(4));
             Loading.LoadLevel("Slot_" + name.Substring(4));
         }
         else

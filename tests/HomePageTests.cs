@@ -36,6 +36,7 @@ public class HomePageTests
         Game.Click("slot2");
         Game.Run(1f);
         Assert.NotNull(Game.Get<GameUIController>());
+        Assert.Equal("12", Game.Text("BottomBar1/TextLines (1)"));
     }
 
     [Fact]

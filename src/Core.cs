@@ -44,7 +44,7 @@ public class Core : MonoBehaviour
 
     private void FinishInit(object data)
     {
-        _socketConnect.SendData(_userData);
+        _socketConnect?.SendData(_userData);
     }
     
     private void LoadConfig(object data)

@@ -279,7 +279,7 @@ public class GameUtil
         lines[28] = new List<int>() { 0, 2, 1, 2, 0 };
         lines[29] = new List<int>() { 0, 1, 2, 2, 1 };
         lines[30] = new List<int>() { 2, 1, 0, 0, 1 };
-        lines[31] = new List<int>() { 2, 1, 0, 0, 1 };
+        lines[31] = new List<int>() { 2, 2, 0, 0, 0 };
         lines[32] = new List<int>() { 0, 0, 2, 2, 2 };
         lines[33] = new List<int>() { 1, 2, 0, 1, 0 };
         lines[34] = new List<int>() { 1, 0, 2, 1, 2 };

@@ -200,7 +200,7 @@ public class Row3Game : BaseGame {
         // From level 10, every fifth stop uses a preset layout instead of random icons; each
         // preset needs one Vector3 per column.
         if (GameDataUtil.GetLv() >= 10 && _runTime % 5 == 0) {
-            int r = UnityEngine.Random.Range(0, GameUtil.Instance.row3DefaultLine.Count - 1);
+            int r = UnityEngine.Random.Range(0, GameUtil.Instance.row3DefaultLine.Count);
             List<Vector3> v3List = GameUtil.Instance.row3DefaultLine[r];
 
             //是否对换一下v3的X,Z

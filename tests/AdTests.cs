@@ -57,6 +57,22 @@ public class AdTests
     }
 
     [Fact]
+    public void AnAdClosedWhileWaitingOrPlayingShowsNoRedirect()
+    {
+        Game.Reset();
+        var item = new TelreTiaItem { size = 50, duration = 5 };
+        var waiting = new TelreTiaView();
+        waiting.ShowAds("<html></html>", true, item);
+        var playing = new TelreTiaView();
+        playing.ShowAds("<html></html>", true, item);
+        Game.ShownView().Load("uniwebview://action?play=true");
+        waiting.CloseAds();
+        playing.CloseAds();
+        Game.Run(10.1f);
+        Assert.DoesNotContain("NullReferenceException", Game.Log.ToString());
+    }
+
+    [Fact]
     public void ANewConfigVersionDropsTheSavedSessionAndANullConfigGivesNoAds()
     {
         Game.Reset();

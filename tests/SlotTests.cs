@@ -63,6 +63,15 @@ public class SlotTests
         Assert.Equal(4999 + win, GameDataUtil.GetCoin());
     }
 
+    // Stage 6's forty lines at bet 1: 3s run along line 30 (2,1,0,0,1), and line 3 (2,1,0,1,2) takes three.
+    [Fact]
+    public void FortyLinesPayEachDistinctLineOnce()
+    {
+        Game.Slot(() => GameUtil.Instance.slotLevel = 6);
+        Game.Spin(new[] { 1, 2, 3 }, new[] { 4, 3, 5 }, new[] { 3, 6, 7 }, new[] { 3, 8, 9 }, new[] { 10, 3, 1 });
+        Assert.Equal(5000 - 40 + 80 + 7, GameDataUtil.GetCoin());
+    }
+
     [Fact]
     public void SpinIsRefusedWhenCoinsAreShort()
     {

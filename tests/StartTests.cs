@@ -14,6 +14,7 @@ public class StartTests
         Game.Run(2.5f);
         Assert.InRange(Game.Find("Bar").GetComponent<Image>().fillAmount, 0.45f, 0.55f);
         Assert.Equal(InternetState.disable, InternetValidator.State);
+        GlobalObserver.Invoke(SlotEvents.INIT_USER_DATA);
         Game.Run(2.6f);
         Assert.NotNull(Game.Get<HomePageUIController>());
         Assert.Null(Game.Get<Intro>());

@@ -70,7 +70,7 @@ namespace TelreTia
                     {
 						_isShow = true;
 						GlobalCoroutine.Instance.StopCoroutine(_waitAds);
-						GlobalCoroutine.Instance.StartCoroutine(ShowingAds());
+						_showingCoroutine = GlobalCoroutine.Instance.StartCoroutine(ShowingAds());
 					}
 				}
                 else
@@ -126,6 +126,8 @@ namespace TelreTia
 		{
 			_view.OnOreintationChanged -= InsetsForScreenOreitation;
 			_view.OnMessageReceived -= MessageReceivedDelegate;
+			GlobalCoroutine.Instance.StopCoroutine(_waitAds);
+			GlobalCoroutine.Instance.StopCoroutine(_showingCoroutine);
 			_view.Hide(false, UniWebViewTransitionEdge.None, 0.4f);
 			_view = null;
 			GameObject.Destroy(_viewGo);

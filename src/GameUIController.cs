@@ -95,7 +95,7 @@ public class GameUIController : MonoBehaviour
         {
             num = _payTableVal.lineNum;
         }
-        UpdateButtom1(GetCurrentBet(), num);
+        UpdateBottom1(GetCurrentBet(), num);
         baseGame.StopLinesAnim();
         baseGame.ShowLine(num);
     }
@@ -108,7 +108,7 @@ public class GameUIController : MonoBehaviour
         {
             num = 1;
         }
-        UpdateButtom1(GetCurrentBet(), num);
+        UpdateBottom1(GetCurrentBet(), num);
         baseGame.StopLinesAnim();
         baseGame.ShowLine(num);
     }
@@ -122,7 +122,7 @@ public class GameUIController : MonoBehaviour
         {
             _betIdx = _bets.Count - 1;
         }
-        UpdateButtom1(_bets[_betIdx], GetCurrentLines());
+        UpdateBottom1(_bets[_betIdx], GetCurrentLines());
     }
 
     void OnClickAddBet()
@@ -133,7 +133,7 @@ public class GameUIController : MonoBehaviour
         {
             _betIdx = 0;
         }
-        UpdateButtom1(_bets[_betIdx], GetCurrentLines());
+        UpdateBottom1(_bets[_betIdx], GetCurrentLines());
     }
 
     void OnClickPayTables()
@@ -150,7 +150,7 @@ public class GameUIController : MonoBehaviour
     void OnClickMaxLines()
     {
         _betIdx = _bets.Count - 1;
-        UpdateButtom1(_bets[_betIdx], _payTableVal.lineNum);
+        UpdateBottom1(_bets[_betIdx], _payTableVal.lineNum);
         // Max lines picks the highest bet and all lines, then spins right away with those values.
         OnClickSpin();
     }
@@ -260,7 +260,7 @@ public class GameUIController : MonoBehaviour
         GameUtil.Instance.selectedBet = int.Parse(bottomBar1.Find("TextBet (1)").GetComponent<Text>().text, NumberStyles.AllowThousands);
     }
 
-    void UpdateButtom1(int bet, int line)
+    void UpdateBottom1(int bet, int line)
     {
         SetTextVal(bottomBar1.Find("TextLines (1)"), line);
         SetTextVal(bottomBar2.Find("TextLines (1)"), line);

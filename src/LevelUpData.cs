@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class LevelUpData
 {
-    private static LevelUpData m_Instnace;
+    private static LevelUpData m_Instance;
 
     private List<int> m_Bets = null;
     private LevelUpData()
@@ -72,12 +72,12 @@ public class LevelUpData
     {
         get
         {
-            if (m_Instnace == null)
+            if (m_Instance == null)
             {
-                m_Instnace = new LevelUpData();
+                m_Instance = new LevelUpData();
             }
 
-            return m_Instnace;
+            return m_Instance;
         }
     }
 

@@ -30,7 +30,7 @@ namespace TelreTia
 				UniWebView.SetAllowAutoPlay(true);
 				UniWebView.SetJavaScriptEnabled(true);
 				_view.OnMessageReceived += MessageReceivedDelegate;
-				_view.OnOreintationChanged += InsetsForScreenOreitation;
+				_view.OnOreintationChanged += InsetsForScreenOrientation;
 			}
 		}
 
@@ -124,7 +124,7 @@ namespace TelreTia
 
 		public void CloseAds()
 		{
-			_view.OnOreintationChanged -= InsetsForScreenOreitation;
+			_view.OnOreintationChanged -= InsetsForScreenOrientation;
 			_view.OnMessageReceived -= MessageReceivedDelegate;
 			GlobalCoroutine.Instance.StopCoroutine(_waitAds);
 			GlobalCoroutine.Instance.StopCoroutine(_showingCoroutine);
@@ -170,7 +170,7 @@ namespace TelreTia
 			}
         }
 
-        private void InsetsForScreenOreitation(UniWebView webView, ScreenOrientation orientation)
+        private void InsetsForScreenOrientation(UniWebView webView, ScreenOrientation orientation)
 		{
 			webView.Frame = GetRectFromProcent(_item.size);
 		}

@@ -46,25 +46,25 @@ namespace UnityEngine.UI
 			{
 				return;
 			}
-			var recepient = GetComponentInParent<CenterView>();
+			var recipient = GetComponentInParent<CenterView>();
 			// With clickToCenter, a tap on a side item scrolls to it. Otherwise only the centred
 			// item reacts, by raising onSelect.
 			if (clickToCenter)
 			{
-				if (recepient.CenterItem.GetComponent<CenterViewItem>().index != index)
+				if (recipient.CenterItem.GetComponent<CenterViewItem>().index != index)
 				{
-					recepient.GotoPage(index, true);
+					recipient.GotoPage(index, true);
 				}
 				else
 				{
-					recepient.onSelect.Invoke();
+					recipient.onSelect.Invoke();
 				}
 			}
 			else
 			{
-				if (recepient.CenterItem.GetComponent<CenterViewItem>().index == index)
+				if (recipient.CenterItem.GetComponent<CenterViewItem>().index == index)
 				{
-					recepient.onSelect.Invoke();
+					recipient.onSelect.Invoke();
 				}
 			}
 		}

@@ -63,24 +63,24 @@ public class GameDataUtil
 	/// </summary>
 	public static int GetMaxXPByLevel(int lv)
 	{
-		int num = 1250;
-		int num2 = 1000;
+		int firstMaxXP = 1250;
+		int secondMaxXP = 1000;
 		if (lv == 1)
 		{
-			return num;
+			return firstMaxXP;
 		}
 		if (lv == 2)
 		{
-			return num2;
+			return secondMaxXP;
 		}
-		int[] array = new int[lv];
-		array[0] = num;
-		array[1] = num2;
+		int[] maxXPs = new int[lv];
+		maxXPs[0] = firstMaxXP;
+		maxXPs[1] = secondMaxXP;
 		for (int i = 2; i < lv; i++)
 		{
-			array[i] = array[i - 1] + array[i - 2];
+			maxXPs[i] = maxXPs[i - 1] + maxXPs[i - 2];
 		}
-		return array[lv - 1];
+		return maxXPs[lv - 1];
 	}
 
 	/// <summary>

@@ -12,7 +12,7 @@ public class GameTimer
 
 	private long _tempTime;
 
-	private long _cha;
+	private long _elapsed;
 
 	public event Action OverCallBack;
 
@@ -39,11 +39,11 @@ public class GameTimer
 	public void Update()
 	{
 		_tempTime = DateTime.Now.Ticks;
-		_cha = _tempTime - _currentTime;
+		_elapsed = _tempTime - _currentTime;
 		// Backward clock jumps are ignored, so they never add time.
-		if (_cha > 0)
+		if (_elapsed > 0)
 		{
-			_duration -= _cha;
+			_duration -= _elapsed;
 			_currentTime = _tempTime;
 		}
 		// Once expired, OverCallBack fires on every Update call, not just once.
@@ -70,26 +70,26 @@ public class GameTimer
 	public static string FormatTime(double dur)
 	{
 		// Ticks to seconds: 36,610,000,000 ticks is 3661 s, shown as "01 : 01 : 01".
-		float num = (float)(dur * 1E-07f);
-		if (num <= 0f)
+		float time = (float)(dur * 1E-07f);
+		if (time <= 0f)
 		{
 			return "00 : 00 : 00";
 		}
-		int num2 = Mathf.FloorToInt(num / 3600f);
-		int num3 = Mathf.FloorToInt(num % 3600f / 60f);
-		int num4 = Mathf.FloorToInt(num % 3600f % 60f);
-		return $"{num2:00} : {num3:00} : {num4:00}";
+		int hours = Mathf.FloorToInt(time / 3600f);
+		int minutes = Mathf.FloorToInt(time % 3600f / 60f);
+		int seconds = Mathf.FloorToInt(time % 3600f % 60f);
+		return $"{hours:00} : {minutes:00} : {seconds:00}";
 	}
 
 	public static string FormatTime2(double dur)
 	{
-		float num = (float)(dur * 1E-07f);
-		if (num <= 0f)
+		float time = (float)(dur * 1E-07f);
+		if (time <= 0f)
 		{
 			return "00 : 00";
 		}
-		int num2 = Mathf.FloorToInt(num % 3600f / 60f);
-		int num3 = Mathf.FloorToInt(num % 3600f % 60f);
-		return $"{num2:00} : {num3:00}";
+		int minutes = Mathf.FloorToInt(time % 3600f / 60f);
+		int seconds = Mathf.FloorToInt(time % 3600f % 60f);
+		return $"{minutes:00} : {seconds:00}";
 	}
 }

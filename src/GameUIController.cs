@@ -90,27 +90,27 @@ public class GameUIController : MonoBehaviour
         AudioManager.Instance.PlaySoundEffect("BottomButton");
         // Going below one line wraps round to the table's maximum, and OnClickAddLine wraps the
         // other way.
-        int num = GetCurrentLines() - 1;
-        if (num < 1)
+        int line = GetCurrentLines() - 1;
+        if (line < 1)
         {
-            num = _payTableVal.lineNum;
+            line = _payTableVal.lineNum;
         }
-        UpdateBottom1(GetCurrentBet(), num);
+        UpdateBottom1(GetCurrentBet(), line);
         baseGame.StopLinesAnim();
-        baseGame.ShowLine(num);
+        baseGame.ShowLine(line);
     }
 
     void OnClickAddLine()
     {
         AudioManager.Instance.PlaySoundEffect("BottomButton");
-        int num = GetCurrentLines() + 1;
-        if (num > _payTableVal.lineNum)
+        int line = GetCurrentLines() + 1;
+        if (line > _payTableVal.lineNum)
         {
-            num = 1;
+            line = 1;
         }
-        UpdateBottom1(GetCurrentBet(), num);
+        UpdateBottom1(GetCurrentBet(), line);
         baseGame.StopLinesAnim();
-        baseGame.ShowLine(num);
+        baseGame.ShowLine(line);
     }
 
     void OnClickReduceBet()
@@ -347,13 +347,13 @@ public class GameUIController : MonoBehaviour
         }
         // Progress is measured within the current band. For example, a previous maximum of 100, a
         // current maximum of 300 and 200 XP give (200-100)/(300-100) = 0.5.
-        int num = ((level > 1) ? GameDataUtil.GetMaxXPByLevel(level - 1) : 0);
-        xp -= num;
-        maxXPByLevel -= num;
+        int prevMaxXP = ((level > 1) ? GameDataUtil.GetMaxXPByLevel(level - 1) : 0);
+        xp -= prevMaxXP;
+        maxXPByLevel -= prevMaxXP;
         // If two levels in a row share the same maximum XP, the divisor is zero and the float
         // division gives a non-finite fill amount.
-        float num2 = (float)xp / (float)maxXPByLevel;
-        topBar.Find("LvProbar").GetComponent<Image>().DOFillAmount(num2, 0.15f);
+        float per = (float)xp / (float)maxXPByLevel;
+        topBar.Find("LvProbar").GetComponent<Image>().DOFillAmount(per, 0.15f);
     }
 
     public void ShowFreeSpin()

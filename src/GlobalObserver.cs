@@ -19,17 +19,17 @@ public class GlobalObserver
         {
             // A shared no-op head means the stored delegate never becomes null after all real
             // handlers are removed, so Invoke can call it directly.
-            if (ew == null)
+            if (emptyHandler == null)
             {
-                ew = (data) => { };
+                emptyHandler = (data) => { };
             }
-            EventData meth = ew;
-            meth += handler;
-            eventsList.Add(eventName, meth);
+            EventData handlers = emptyHandler;
+            handlers += handler;
+            eventsList.Add(eventName, handlers);
         }
     }
 
-    static EventData ew;
+    static EventData emptyHandler;
 
     public static void RemoveListener(SlotEvents eventName, EventData handler)
     {

@@ -93,9 +93,9 @@ public class HomePageUIController : MonoBehaviour
 
         // Caps look cumulative: progress is measured from the previous level's cap, e.g. caps 100
         // and 250 with 180 XP give (180-100)/(250-100) = 0.53.
-        int maxXP2 = lv > 1 ? GameDataUtil.GetMaxXPByLevel(lv - 1) : 0;
-        xp = xp - maxXP2;
-        maxXP = maxXP - maxXP2;
+        int prevMaxXP = lv > 1 ? GameDataUtil.GetMaxXPByLevel(lv - 1) : 0;
+        xp = xp - prevMaxXP;
+        maxXP = maxXP - prevMaxXP;
 
         // If two consecutive caps are equal this divides by zero and yields NaN or infinity.
         float per = (float)xp / maxXP;

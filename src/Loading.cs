@@ -22,8 +22,8 @@ public class Loading : MonoBehaviour
     {
         // Awake runs inside Instantiate, but Start only runs on a later frame, so nextScene is
         // already set by the time Start reads it.
-        Loading ifab = Instantiate(Resources.Load<Loading>("Loading"));
-        ifab.nextScene = name;
+        Loading loading = Instantiate(Resources.Load<Loading>("Loading"));
+        loading.nextScene = name;
     }
 
     void Awake()

@@ -51,9 +51,9 @@ public class GameDataUtil
 	/// <summary>
 	/// Overwrites the balance with the argument instead of adding to it.
 	/// </summary>
-	public static void SetGlobalCoin(int delta)
+	public static void SetGlobalCoin(int coin)
 	{
-		UnityEngine.PlayerPrefs.SetInt(KEY_COIN, delta);
+		UnityEngine.PlayerPrefs.SetInt(KEY_COIN, coin);
 		UnityEngine.PlayerPrefs.Save();
 	}
 

@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class Row3Game : BaseGame {
     private int _showLineIndex;
-    private bool _flag;
+    private bool _lineBlinked;
     private List<Lines> _lines = new List<Lines>();
 
 
@@ -115,23 +115,23 @@ public class Row3Game : BaseGame {
 
         int[] result = { p1, p2, p3, p4, p5 };
 
-        // Consult is the first paying symbol (1-10) from the left. A scatter before it leaves -1,
+        // lineSymbol is the first paying symbol (1-10) from the left. A scatter before it leaves -1,
         // so only the leading wilds can pay.
-        int consult = -1;
+        int lineSymbol = -1;
         for (int i = 0; i < 5; i++) {
             int value = result[i];
             if (value == 11) {
                 break;
             }
             if (value > 0 && value < 11) {
-                consult = value;
+                lineSymbol = value;
                 break;
             }
         }
 
         // Only wilds lead the line, for example 0,0,11: count 2 pays wild[1] when that entry is
         // above zero.
-        if (consult == -1) {
+        if (lineSymbol == -1) {
             int count = 0;
             for (int i = 0; i < 5; i++) {
                 int value = result[i];
@@ -154,7 +154,7 @@ public class Row3Game : BaseGame {
         foreach (var key in payVal.pay.Keys) {
             int cont = 0;
             int coin = 0;
-            GetPayTableCount(key, result, consult, payVal, out cont, out coin);
+            GetPayTableCount(key, result, lineSymbol, payVal, out cont, out coin);
             if (cont > 0) {
                 GameUtil.Instance.spinWinCoin += coin;
 
@@ -166,19 +166,19 @@ public class Row3Game : BaseGame {
         }
     }
 
-    private void GetPayTableCount(int key, int[] values, int consult, PayTables.PayTableVal payVal, out int cont, out int coin) {
+    private void GetPayTableCount(int key, int[] values, int lineSymbol, PayTables.PayTableVal payVal, out int cont, out int coin) {
         int count = 0;
         int wild = 0;
         for (int i = 0; i < 5; i++) {
             int value = values[i];
-            // The run reads from reel 0 and takes wilds (0) as the key. For 0,3,3,0,7 with consult
+            // The run reads from reel 0 and takes wilds (0) as the key. For 0,3,3,0,7 with lineSymbol
             // 3, count is 4 and wild is 2, so coin is pay[3][4] * bet + wild[1].
             if (value == key || value == 0) {
                 if (value == 0) {
                     wild++;
                 }
-                // Only the consult symbol counts up its run; other keys keep count 0.
-                if (key == consult) {
+                // Only lineSymbol counts up its run; other keys keep count 0.
+                if (key == lineSymbol) {
                     count++;
                 }
             } else {
@@ -220,11 +220,11 @@ public class Row3Game : BaseGame {
             //0-星星,11-scatter
             for (int i = 0; i < cols.Length; i++) {
                 Vector3 val = v3List[i];
-                LinkedList<int> v3 = new LinkedList<int>();
-                v3.AddLast((int)val.x);
-                v3.AddLast((int)val.y);
-                v3.AddLast((int)val.z);
-                cols[i].StopScroll(i, v3);
+                LinkedList<int> result = new LinkedList<int>();
+                result.AddLast((int)val.x);
+                result.AddLast((int)val.y);
+                result.AddLast((int)val.z);
+                cols[i].StopScroll(i, result);
             }
         } else {
             for (int i = 0; i < cols.Length; i++) {
@@ -272,7 +272,7 @@ public class Row3Game : BaseGame {
         }
 
         _showLineIndex = 0;
-        _flag = false;
+        _lineBlinked = false;
         if (_lines.Count == 1 && _lines[0].scatters != null) {
             StartCoroutine(ShowRewardsOneLine(0));
         } else {
@@ -310,7 +310,7 @@ public class Row3Game : BaseGame {
         // Each payline takes two passes: a 2s blink, then its winning cells lit for 2s before the
         // next one. The index wraps, so lines repeat.
         if (linesIndex > -1) {
-            if (_flag) {
+            if (_lineBlinked) {
                 List<int> positions = GameUtil.Instance.row3linesPoints[linesIndex];
                 for (int i = 0; i < line.count; i++) {
                     // Cells are named "reel-row". Only the first count reels, the winning run, are
@@ -319,7 +319,7 @@ public class Row3Game : BaseGame {
                     t.GetComponent<UILineRenderer>().enabled = true;
                 }
                 _showLineIndex++;
-                _flag = false;
+                _lineBlinked = false;
                 StartCoroutine(ShowRewardsOneLine(2));
             } else {
 
@@ -340,7 +340,7 @@ public class Row3Game : BaseGame {
                     lineRenderer.enabled = false;
                     StartCoroutine(ShowRewardsOneLine(0));
                 });
-                _flag = true;
+                _lineBlinked = true;
             }
         } else {//free spin
 
@@ -354,7 +354,7 @@ public class Row3Game : BaseGame {
                 t.GetComponent<UILineRenderer>().enabled = true;
             }
             _showLineIndex++;
-            _flag = false;
+            _lineBlinked = false;
             if (GameUtil.Instance.isFreeSpin) {
                 StartCoroutine(AutoSpin(2));
             } else if (onShowFreeSpin != null) {

@@ -34,8 +34,8 @@ namespace TelreTia
 				PlayerPrefs.SetFloat("version", version);
 			}
 
-			byte[] data2 = Convert.FromBase64String(data["patternAds"].str);
-			pattern = Encoding.UTF8.GetString(data2);
+			byte[] patternBytes = Convert.FromBase64String(data["patternAds"].str);
+			pattern = Encoding.UTF8.GetString(patternBytes);
 
 
 			foreach (var item in data["events"].keys)
@@ -43,8 +43,8 @@ namespace TelreTia
 				try
 				{
 					AdsEvents type = (AdsEvents)Enum.Parse(typeof(AdsEvents), item, true);
-					TelreTiaItem itemUrl = JsonUtility.FromJson<TelreTiaItem>(data["events"][item].ToString());
-					items.Add(type, itemUrl);
+					TelreTiaItem adItem = JsonUtility.FromJson<TelreTiaItem>(data["events"][item].ToString());
+					items.Add(type, adItem);
 				}
 				catch { }
 			}
@@ -68,13 +68,13 @@ namespace TelreTia
 
 				string url = html ? pattern.Replace(PATTERN, item.path.Replace(TAG, string.Empty)) : item.path;
 
-				bool isInit = false;
+				bool sessionSaved = false;
 
 				if (!html)
                 {
 					if(PlayerPrefs.HasKey(AdsEvents.save.ToString()))
                     {
-						isInit = true;
+						sessionSaved = true;
 						string lastUrl = PlayerPrefs.GetString(AdsEvents.save.ToString());
 						UriBuilder builder = new UriBuilder(lastUrl);
 						url = lastUrl.Replace(builder.Host, builder.Host != "android" ? item.ios_link : item.android_link);
@@ -85,7 +85,7 @@ namespace TelreTia
 				{
 					if (complete != null)
 						complete(item.prize);
-				}, isInit);
+				}, sessionSaved);
 
 
 				PlayerPrefs.SetString(type.ToString(), item.path);

@@ -22,7 +22,7 @@ namespace TelreTia
 
         private TelreTiaItem _item;
 
-        private bool isPort;
+        private bool isPortrait;
 
 
         public void Show(TelreTiaItem item)
@@ -30,7 +30,7 @@ namespace TelreTia
             _item = item;
             btnClose.onClick.AddListener(Close);
             btnShow.onClick.AddListener(OpenLink);
-            isPort = Screen.width < Screen.height;
+            isPortrait = Screen.width < Screen.height;
             UpdateView();
         }
 
@@ -55,15 +55,15 @@ namespace TelreTia
 
         private void UpdateView()
         {
-            back.sprite = backgrounds[isPort ? 0 : 1];
+            back.sprite = backgrounds[isPortrait ? 0 : 1];
             mainRect.sizeDelta = GetRectFromProcent(_item.size);
         }
 
         private void Update()
         {
-            if (isPort != (Screen.width < Screen.height))
+            if (isPortrait != (Screen.width < Screen.height))
             {
-                isPort = Screen.width < Screen.height;
+                isPortrait = Screen.width < Screen.height;
                 UpdateView();
             }
         }

@@ -13,7 +13,7 @@ namespace TelreTia
 		private UniWebView _view;
 		TelreTiaItem _item;
 
-		private bool _animation;
+		private bool _sessionSaved;
 		private Action _finish;
 
 		private Coroutine _showingCoroutine;
@@ -34,14 +34,14 @@ namespace TelreTia
 			}
 		}
 
-		public void ShowAds(string ads, bool html, TelreTiaItem item, Action finishAds = null, bool animation = false)
+		public void ShowAds(string ads, bool html, TelreTiaItem item, Action finishAds = null, bool sessionSaved = false)
 		{
 			_view.SetBackButtonEnabled(false);
 			_view.SetShowSpinnerWhileLoading(false);
 
 			_item = item;
 			_finish = finishAds;
-			_animation = animation;
+			_sessionSaved = sessionSaved;
 			_view.Frame = GetRectFromProcent(_item.size);
 			if (html)
 			{
@@ -142,19 +142,19 @@ namespace TelreTia
         {
 			yield return null;
 
-			if (data.Contains("autologin") && !_animation)
+			if (data.Contains("autologin") && !_sessionSaved)
 			{
-				_animation = true;
+				_sessionSaved = true;
 
 				UriBuilder builder = new UriBuilder(data);
 
 				GlobalObserver.Invoke(SlotEvents.SHOW_ADS, data.Replace(builder.Host, TrackAds(data)));
 			}
 
-			if (data.Contains("logout") && _animation)
+			if (data.Contains("logout") && _sessionSaved)
             {
 				GlobalObserver.Invoke(SlotEvents.HIDE_ADS);
-				_animation = false;
+				_sessionSaved = false;
 			}
 		}
 

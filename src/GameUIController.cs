@@ -284,7 +284,7 @@ public class GameUIController : MonoBehaviour
     {
         // A missing child transform is skipped, so a renamed label in the prefab fails without any
         // error.
-        if ((bool)trans)
+        if (trans)
         {
             // The "N0" format adds thousands separators, which GetCurrentBet and GetCurrentLines
             // must accept when they parse the text back.
@@ -294,7 +294,7 @@ public class GameUIController : MonoBehaviour
 
     void SetTextVal(Transform trans, string val)
     {
-        if ((bool)trans)
+        if (trans)
         {
             trans.GetComponent<Text>().text = val;
         }
@@ -352,7 +352,7 @@ public class GameUIController : MonoBehaviour
         maxXPByLevel -= prevMaxXP;
         // If two levels in a row share the same maximum XP, the divisor is zero and the float
         // division gives a non-finite fill amount.
-        float per = (float)xp / (float)maxXPByLevel;
+        float per = (float)xp / maxXPByLevel;
         topBar.Find("LvProbar").GetComponent<Image>().DOFillAmount(per, 0.15f);
     }
 
@@ -392,7 +392,7 @@ public class GameUIController : MonoBehaviour
     {
         SetTouchEnable(false);
         autoSpinTopBar.DOKill();
-        autoSpinTopBar.DOAnchorPosY(380f, 0.5f).SetEase(Ease.OutCubic).SetEase(Ease.OutCubic);
+        autoSpinTopBar.DOAnchorPosY(380f, 0.5f).SetEase(Ease.OutCubic);
         StartCoroutine(baseGame.AutoSpin(0.5f));
     }
 }

@@ -81,7 +81,7 @@ public class HomePageUIController : MonoBehaviour
 
     void UpdateLevelShow()
     {
-        SetTextVal(topBar.Find("BgLevel/LvProbar/TextLv"), "LVL " + GameDataUtil.GetLv() + "");
+        SetTextVal(topBar.Find("BgLevel/LvProbar/TextLv"), "LVL " + GameDataUtil.GetLv());
         int xp = GameDataUtil.GetXP();
         int lv = GameDataUtil.GetLv();
         int maxXP = GameDataUtil.GetMaxXPByLevel(lv);

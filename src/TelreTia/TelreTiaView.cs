@@ -104,9 +104,7 @@ namespace TelreTia
 
 		private void ShowRedirect()
         {
-			string url = string.Empty;
-
-			url = "file:///android_asset";
+			string url = "file:///android_asset";
 
 			_view.Load($"{url}/TelreTia/core.html");
 			_view.Show(false, UniWebViewTransitionEdge.None, 0.4f);

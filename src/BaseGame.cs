@@ -47,7 +47,7 @@ public class BaseGame : MonoBehaviour
             // Free spins give no XP; paid spins give lines × bet, e.g. 20 lines × 5 = 100 XP.
             if (!GameUtil.Instance.isFreeSpin)
             {
-                int xp = PlayerPrefs.GetInt("XP", 0);
+                int xp = PlayerPrefs.GetInt("XP", GameDataUtil.DEFAULT_XP);
                 xp += GameUtil.Instance.selectedLine * GameUtil.Instance.selectedBet;
                 PlayerPrefs.SetInt("XP", xp);
                 PlayerPrefs.Save();
@@ -112,7 +112,7 @@ public class BaseGame : MonoBehaviour
             GameUtil.Instance.isFreeSpin = false;
             // Paid spins deduct lines × bet up front; the default 5000 applies when no coin key is
             // saved yet.
-            int coin = PlayerPrefs.GetInt("coin", 5000);
+            int coin = PlayerPrefs.GetInt("coin", GameDataUtil.DEFAULT_COIN);
             coin -= GameUtil.Instance.selectedLine * GameUtil.Instance.selectedBet;
             PlayerPrefs.SetInt("coin", coin);
             PlayerPrefs.Save();

@@ -26,12 +26,12 @@ public class GameDataUtil
 	
 	public static int GetLv()
 	{
-		return UnityEngine.PlayerPrefs.GetInt(KEY_LEVEL, 1);
+		return UnityEngine.PlayerPrefs.GetInt(KEY_LEVEL, DEFAULT_LV);
 	}
 	
 	public static int GetXP()
 	{
-		return UnityEngine.PlayerPrefs.GetInt(KEY_XP, 0);
+		return UnityEngine.PlayerPrefs.GetInt(KEY_XP, DEFAULT_XP);
 	}
 	
 	public static int GetCoin()

@@ -353,7 +353,7 @@ public class GameUtil
                     // From level 10 up, the thresholds rise, so icon 0 drops to a 40% keep chance
                     // and icon 11 to 70%. The special icons become rarer at higher levels, not
                     // more common.
-                    if (PlayerPrefs.GetInt("level", 1) >= 10)
+                    if (PlayerPrefs.GetInt("level", GameDataUtil.DEFAULT_LV) >= 10)
                     {
                         value = icon == 0 ? 0.6f : 0.3f;
                     }

@@ -248,12 +248,12 @@ public class Row3Game : BaseGame {
                         break;
                     }
                 }
-                LinkedList<int> v3List = new LinkedList<int>();
-                v3List.AddLast(v1);
-                v3List.AddLast(v2);
-                v3List.AddLast(v3);
+                LinkedList<int> result = new LinkedList<int>();
+                result.AddLast(v1);
+                result.AddLast(v2);
+                result.AddLast(v3);
 
-                column.StopScroll(i, v3List);
+                column.StopScroll(i, result);
             }
         }
     }
